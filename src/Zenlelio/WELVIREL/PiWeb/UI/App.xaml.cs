@@ -1,0 +1,6 @@
+namespace Zenlelio.WELVIREL.PiWeb.UI
+{
+    public partial class App
+    {
+    }
+}
