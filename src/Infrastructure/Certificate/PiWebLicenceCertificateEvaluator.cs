@@ -232,7 +232,7 @@ namespace Zenlelio.WELVIREL.PiWeb.LicensingClient.Infrastructure.Certificate
         /// <returns></returns>
         private static byte[] LoadCert()
         {
-            using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(PublicCertificateLocation))
+            using (Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(PublicCertificateLocation))
             {
                 // A missing resource yields null, which makes the chain setup throw; Evaluate logs
                 // that and returns null.
@@ -270,7 +270,7 @@ namespace Zenlelio.WELVIREL.PiWeb.LicensingClient.Infrastructure.Certificate
                         Licensee = certificateSource.Source,
                         LicenseSource = certificateSource.Source
                     };
-                    var assemblyCreationDate = AssemblyHelper.GetAssemblyCreationDate(Assembly.GetExecutingAssembly().Location);
+                    var assemblyCreationDate = AssemblyHelper.GetAssemblyCreationDate(System.Reflection.Assembly.GetExecutingAssembly().Location);
                     // A beta license expires 90 days after the assembly's creation date, not after
                     // the certificate's own expiry.
                     builder.ExpirationDate = assemblyCreationDate + TimeSpan.FromDays(90);

@@ -127,7 +127,7 @@ namespace Zenlelio.WELVIREL.PiWeb.LicensingClient.Infrastructure.PiWeb
             ILicenseProvider flexeraLicenseProvider = MakeFlexeraBasedLicenseProvider(filter);
 
             // Server
-            var serverBasedLicenseProvider = MakeServerBasedLicenseProvider(filter);
+            ILicenseProvider serverBasedLicenseProvider = MakeServerBasedLicenseProvider(filter);
 
             // Bundle provider
             if (flexeraLicenseProvider != null && serverBasedLicenseProvider != null)
