@@ -4,6 +4,7 @@ using Zenlelio.WELVIREL.PiWeb.LicensingClient.Infrastructure.PiWeb;
 
 namespace Zenlelio.WELVIREL.PiWeb.LicensingClient.Tests
 {
+    [Collection("Environment")]
     public class PiWebLicenseSourceTests
     {
         [Fact]
