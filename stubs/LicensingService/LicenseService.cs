@@ -20,17 +20,7 @@ namespace LicensingService
         /// <param name="clientType">The client the licences are for.</param>
         public LicenseService(ClientType clientType)
         {
-            ClientType = clientType;
         }
-
-        #endregion
-
-        #region properties
-
-        /// <summary>
-        /// The client the licences are for.
-        /// </summary>
-        public ClientType ClientType { get; }
 
         #endregion
 

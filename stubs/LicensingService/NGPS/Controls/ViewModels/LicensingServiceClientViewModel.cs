@@ -22,29 +22,7 @@ namespace NGPS.Controls.ViewModels
         /// <param name="location">The location the licence is taken from; the sign-in would update it.</param>
         public LicensingServiceClientViewModel(LicenseService licenseService, CloudInstanceService cloudInstanceService, LicenseServiceLocation location)
         {
-            LicenseService = licenseService;
-            CloudInstanceService = cloudInstanceService;
-            Location = location;
         }
-
-        #endregion
-
-        #region properties
-
-        /// <summary>
-        /// The service licences are taken from.
-        /// </summary>
-        public LicenseService LicenseService { get; }
-
-        /// <summary>
-        /// The service that finds the cloud instances.
-        /// </summary>
-        public CloudInstanceService CloudInstanceService { get; }
-
-        /// <summary>
-        /// The location the licence is taken from.
-        /// </summary>
-        public LicenseServiceLocation Location { get; }
 
         #endregion
     }
