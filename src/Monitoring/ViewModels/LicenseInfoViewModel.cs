@@ -94,12 +94,10 @@ namespace Zenlelio.WELVIREL.PiWeb.LicensingClient.Monitoring.ViewModels
 		/// <param name="options">Die anzuzeigenden Optionen</param>
 		public void SetOptions(params ILicenseInfoOption[] options)
 		{
-			// The list is cleared before the dispatcher call, so it is briefly empty until the new
-			// options are added.
-			_Options.Clear();
-
 			_Dispatcher.Invoke(() =>
 			{
+				_Options.Clear();
+
 				// Null options leave the list empty, so the notice shows no buttons.
 				if (options != null)
 				{
